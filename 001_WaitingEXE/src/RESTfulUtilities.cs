@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+internal class RESTfulUtilities
+{
+    public static HttpStatusCode GET(string url)
+    {
+        HttpStatusCode result = HttpStatusCode.BadGateway;
+        try
+        {
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(new Uri(url));
+            httpWebRequest.Method = "GET";
+            httpWebRequest.ServicePoint.Expect100Continue = false;
+
+            using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+            {
+                Stream responseStream = httpWebResponse.GetResponseStream();
+                StreamReader streamReader = new StreamReader(responseStream, Encoding.GetEncoding("EUC-KR"), true);
+                string body = streamReader.ReadToEnd();
+                string[] bodys = body.Split(',');
+
+                string[] result_res_codes = bodys[0].Split(':');
+                string[] result_res_msgs = bodys[1].Split(':');
+                result_res_codes[1].Replace("\"", "");
+                result_res_msgs[1].Replace("\"", "").Replace("}", "");
+                return (result = httpWebResponse.StatusCode);
+            }
+        }
+        catch (WebException ex)
+        {
+            Console.WriteLine(ex.Message);
+            if (ex.Response != null)
+            {
+                using (HttpWebResponse httpWebResponse2 = (HttpWebResponse)ex.Response)
+                {
+                    result = httpWebResponse2.StatusCode;
+                }
+            }
+        }
+        catch (Exception ex2)
+        {
+            Console.WriteLine(ex2.Message);
+        }
+        return result;
+    }
+}
