@@ -4,7 +4,8 @@ namespace WaitingSystem.Session
     {
         NotConnected = 0,   // 연결되지 않음
         Expired = 1,        // 연결됨, 만료됨
-        Available = 2       // 연결됨, 서버 동작중
+        Available = 2,      // 연결됨, 서버 동작중
+        Disabled = 3        // 연결됨, 비활성화됨
     };
     public sealed class SessionCenter
     {

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Windows.Forms;
+using WaitingSystem.SQLData;
 
 namespace WaitingEXE.SQLData
 {

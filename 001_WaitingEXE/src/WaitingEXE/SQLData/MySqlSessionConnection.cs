@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using WaitingEXE.Session;
 using System.Data;
+using WaitingSystem.SQLData;
 
 namespace WaitingEXE.SQLData
 {

@@ -1,6 +1,7 @@
 using MySql.Data.MySqlClient;
 using System;
 using System.Text;
+using WaitingSystem.Session;
 
 namespace WaitingEXE.Session
 {
@@ -169,7 +170,7 @@ namespace WaitingEXE.Session
             this.level = level;
             this.postype = postype;
             // 활성화 되어 있지 않다면 상태를 비활성 처리
-            state = enable ? AccountState.Normal : AccountState.Disabled;
+            state = enable ? AccountState.Available : AccountState.Disabled;
 
             this.ftp_ip = ftp_ip;
             this.ftp_user = ftp_user;

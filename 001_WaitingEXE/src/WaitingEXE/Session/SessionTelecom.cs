@@ -1,4 +1,5 @@
 using System;
+using WaitingSystem.Session;
 
 namespace WaitingEXE.Session
 {
