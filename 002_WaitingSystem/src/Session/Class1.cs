@@ -239,7 +239,7 @@ namespace WaitingSystem.Session
 
         public static SessionAccount Auth(string Identity, string Password, string Code, string Index)
         {
-            return Auth("203.0.113.10", "agent_admincenter", Identity, Password, Code, Index);
+            return Auth(Food_Client.ConfigHelper.ReadValue("SERVER", "Ip", "203.0.113.10"), "agent_admincenter", Identity, Password, Code, Index);
         }
         public static SessionAccount Auth(string Ip, string Database, string Identity, string Password, string Code, string Index)
         {

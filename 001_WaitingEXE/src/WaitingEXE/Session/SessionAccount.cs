@@ -202,7 +202,7 @@ namespace WaitingEXE.Session
         // 인증하는 함수, 호출하는 시점은 FoodPOS 프로그램 로그인
         public static SessionAccount Auth(string Identity, string Password, bool Sms, string Code, string Index)
         {
-            return Auth("authdb.example","agent_admincenter", Identity, Password, Sms, Code, Index);
+            return Auth(Food_Client.ConfigHelper.ReadValue("SERVER", "Ip", "authdb.example"),"agent_admincenter", Identity, Password, Sms, Code, Index);
         }
 
         public static SessionAccount Auth(string Ip, string Db, string Identity, string Password, bool Sms, string Code, string Index)
