@@ -13,7 +13,8 @@ namespace WaitingEXE.Tests
     {
         public const string Ip = "127.0.0.1";
 
-        public static void Exec(string sql, params object[] values)
+        // 쿼리를 실행하고 첫 값을 반환
+        public static object Exec(string sql, params object[] values)
         {
             using (MySqlConnection connection = new MySqlConnection($"Server={Ip};Uid=root;Pwd=DB_PASSWORD;Charset=utf8;"))
             {
@@ -21,16 +22,7 @@ namespace WaitingEXE.Tests
                 MySqlCommand command = new MySqlCommand(sql, connection);
                 for (int i = 0; i < values.Length; i++)
                     command.Parameters.AddWithValue("p" + i, values[i]);
-                command.ExecuteNonQuery();
-            }
-        }
-
-        public static object Scalar(string sql)
-        {
-            using (MySqlConnection connection = new MySqlConnection($"Server={Ip};Uid=root;Pwd=DB_PASSWORD;Charset=utf8;"))
-            {
-                connection.Open();
-                return new MySqlCommand(sql, connection).ExecuteScalar();
+                return command.ExecuteScalar();
             }
         }
 

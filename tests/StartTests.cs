@@ -28,7 +28,7 @@ namespace WaitingEXE.Tests
 
                 grid.Rows[0].Cells["waitnumber"].Value = "5";
                 form.Controls.OfType<Button>().First().PerformClick();
-                Assert.Equal("5", Db.Scalar("SELECT waitnumber FROM store_W1.waiting WHERE waitingindex = 1"));
+                Assert.Equal("5", Db.Exec("SELECT waitnumber FROM store_W1.waiting WHERE waitingindex = 1"));
             }
         }
 

@@ -37,7 +37,7 @@ namespace WaitingEXE.Tests
             Table(data).Rows[0]["waitnumber"] = "7";
             Assert.True(data.HasChanged());
             Assert.Equal(1, Save(data.Update));
-            Assert.Equal("7", Db.Scalar("SELECT waitnumber FROM store_D1.waiting WHERE waitingindex = 1"));
+            Assert.Equal("7", Db.Exec("SELECT waitnumber FROM store_D1.waiting WHERE waitingindex = 1"));
         }
 
         [Fact]
@@ -51,7 +51,7 @@ namespace WaitingEXE.Tests
 
             Assert.Equal(1, Save(transaction => data.Delete(0, true, transaction)));
             Assert.Equal(2, data.BindingSource.Count);
-            Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM store_D1.waiting WHERE waitingindex = 1"));
+            Assert.Equal(0L, Db.Exec("SELECT COUNT(*) FROM store_D1.waiting WHERE waitingindex = 1"));
         }
 
         [Fact]
@@ -93,7 +93,7 @@ namespace WaitingEXE.Tests
                 MySqlTransaction transaction = connection002.BeginTransaction();
                 Assert.Equal(1, load.Result.Update(transaction));
                 transaction.Commit();
-                Assert.Equal("9", Db.Scalar("SELECT waitnumber FROM store_D2.waiting WHERE waitingindex = 2"));
+                Assert.Equal("9", Db.Exec("SELECT waitnumber FROM store_D2.waiting WHERE waitingindex = 2"));
             }
         }
     }
