@@ -78,9 +78,8 @@ static char *find(char *text, const char *section, const char *key, char **line,
 
 int GetPrivateProfileStringW(const char16_t *section, const char16_t *key, const char16_t *def, char16_t *ret, int size, const char16_t *file)
 {
-    char *s = utf8(section), *k = utf8(key), *path = utf8(file), *text = load(path), *line, *next, *end;
+    char *s = utf8(section), *k = utf8(key), *d = utf8(def), *path = utf8(file), *text = load(path), *line, *next, *end;
     char *value = find(text, s, k, &line, &next, &end);
-    char *d = value ? NULL : utf8(def);
     if (value)
         *end = 0;
     else
