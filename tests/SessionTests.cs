@@ -23,6 +23,11 @@ namespace WaitingEXE.Tests
             Assert.Equal(SessionTelecomType.KT, account.Telecom.Type);
 
             Assert.Equal(AccountState.NotConnected, Auth001("L1", "wrong").State);
+            using (new ConfigFolder())
+            {
+                Food_Client.ConfigHelper.WriteValue("SERVER", "Pwd", "wrong");
+                Assert.Equal(AccountState.NotConnected, Auth001("L1").State);
+            }
         }
 
         [Fact]

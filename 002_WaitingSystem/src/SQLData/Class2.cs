@@ -172,7 +172,7 @@ namespace WaitingSystem.SQLData
         MySqlConnection connection = null;
         public MySqlSessionConnection(Session.SessionAccount account)
         {
-            string Source = string.Format("Server={0};Database={1};Uid=root;Pwd=YOUR_DB_PASSWORD;Charset=utf8;Connect Timeout=28800;", account.Ip, account.Database);
+            string Source = string.Format("Server={0};Database={1};Uid={2};Pwd={3};Charset=utf8;Connect Timeout=5;", account.Ip, account.Database, Food_Client.ConfigHelper.ReadValue("SERVER", "Uid", "root"), Food_Client.ConfigHelper.ReadValue("SERVER", "Pwd", "YOUR_DB_PASSWORD"));
             connection = new MySqlConnection(Source);
         }
 

@@ -245,7 +245,7 @@ namespace WaitingSystem.Session
         {
             SessionAccount info = new SessionAccountDefault();
             MySqlConnection conn = new MySqlConnection(
-                string.Format("Server={0};Database={1};Uid=root;Pwd=YOUR_DB_PASSWORD;", Ip, Database)
+                string.Format("Server={0};Database={1};Uid={2};Pwd={3};", Ip, Database, Food_Client.ConfigHelper.ReadValue("SERVER", "Uid", "root"), Food_Client.ConfigHelper.ReadValue("SERVER", "Pwd", "YOUR_DB_PASSWORD"))
                 );
 
             try

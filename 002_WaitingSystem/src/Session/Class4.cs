@@ -23,7 +23,7 @@ namespace WaitingSystem.Session
             info = new SessionVersionInfo();
 
             bool result = false;
-            MySqlConnection conn = new MySqlConnection("Server=" + Food_Client.ConfigHelper.ReadValue("SERVER", "Ip", "203.0.113.10") + ";Database=agent_admincenter;Uid=root;Pwd=YOUR_DB_PASSWORD;");
+            MySqlConnection conn = new MySqlConnection("Server=" + Food_Client.ConfigHelper.ReadValue("SERVER", "Ip", "203.0.113.10") + ";Database=agent_admincenter;Uid=" + Food_Client.ConfigHelper.ReadValue("SERVER", "Uid", "root") + ";Pwd=" + Food_Client.ConfigHelper.ReadValue("SERVER", "Pwd", "YOUR_DB_PASSWORD") + ";");
 
             conn.Open();
             try

@@ -12,7 +12,7 @@ namespace WaitingEXE.SQLData
         private MySqlConnection connection;
         public MySqlSessionConnection(SessionAccount account)
         {
-            string strConn = $"Server={account.Ip};Database={account.Database};Uid=root;Pwd=DB_PASSWORD;Charset=utf8;Connect Timeout=5;default command timeout=10;";
+            string strConn = $"Server={account.Ip};Database={account.Database};Uid={Food_Client.ConfigHelper.ReadValue("SERVER", "Uid", "root")};Pwd={Food_Client.ConfigHelper.ReadValue("SERVER", "Pwd", "DB_PASSWORD")};Charset=utf8;Connect Timeout=5;default command timeout=10;";
             connection = new MySqlConnection(strConn);
         }
 

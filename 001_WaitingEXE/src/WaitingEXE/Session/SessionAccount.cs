@@ -212,7 +212,7 @@ namespace WaitingEXE.Session
 
 
             // 매장 전용 DB에 접근
-            MySqlConnection connection = new MySqlConnection($"Server={Ip};Database={Db};Uid=root;Pwd=DB_PASSWORD;allow user variables=true;Charset=utf8;Connect Timeout=28800;");
+            MySqlConnection connection = new MySqlConnection($"Server={Ip};Database={Db};Uid={Food_Client.ConfigHelper.ReadValue("SERVER", "Uid", "root")};Pwd={Food_Client.ConfigHelper.ReadValue("SERVER", "Pwd", "DB_PASSWORD")};allow user variables=true;Charset=utf8;Connect Timeout=5;");
 
             try
             {
