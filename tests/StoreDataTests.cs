@@ -38,6 +38,8 @@ namespace WaitingEXE.Tests
             Assert.True(data.HasChanged());
             Assert.Equal(1, Save(data.Update));
             Assert.Equal("7", Db.Exec("SELECT waitnumber FROM store_D1.waiting WHERE waitingindex = 1"));
+
+            Assert.ThrowsAny<MySqlException>(() => connection.SqlDataTableExecute("SELECT * FROM missing"));
         }
 
         [Fact]
@@ -62,6 +64,9 @@ namespace WaitingEXE.Tests
             data.Reject();
             Assert.False(data.HasChanged());
             Assert.Equal("1", Table(data).Rows[0]["waitnumber"]);
+
+            Table(data).Rows.Add(null, "01055556666", "3");
+            Assert.True(data.HasChanged());
         }
 
         // 002 파트의 연결: 작업 Thread에서 읽어 그리드에 바인딩한 뒤 수정 내용 반영

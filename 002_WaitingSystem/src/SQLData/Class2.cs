@@ -76,6 +76,7 @@ namespace WaitingSystem.SQLData
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
 
@@ -161,7 +162,7 @@ namespace WaitingSystem.SQLData
 
         public bool HasChanged()
         {
-            return dataSet.HasChanges(DataRowState.Modified);
+            return dataSet.HasChanges();
         }
 
         public BindingSource BindingSource { get { return bindingSource; } }

@@ -56,6 +56,7 @@ namespace WaitingEXE.SQLData
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
 
@@ -152,7 +153,7 @@ namespace WaitingEXE.SQLData
         // Dirty or Clean 상태를 체크
         public bool HasChanged()
         {
-            return dataSet.HasChanges(DataRowState.Modified);
+            return dataSet.HasChanges();
         }
 
 
