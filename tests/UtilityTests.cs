@@ -29,7 +29,7 @@ namespace WaitingEXE.Tests
             AES256Cipher cipher = new AES256Cipher();
             string encrypted = cipher.Encrypt("대기 010-1234-5678");
             Assert.NotEqual("대기 010-1234-5678", encrypted);
-            Assert.Equal("대기 010-1234-5678", cipher.Decrypt(encrypted).TrimEnd('\0'));
+            Assert.Equal("대기 010-1234-5678", cipher.Decrypt(encrypted));
         }
 
         private static int FreePort()

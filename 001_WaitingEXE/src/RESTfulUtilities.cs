@@ -16,6 +16,7 @@ internal class RESTfulUtilities
 
             using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
             {
+                result = httpWebResponse.StatusCode;
                 Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = new StreamReader(responseStream, Encoding.GetEncoding("EUC-KR"), true);
                 string body = streamReader.ReadToEnd();

@@ -53,7 +53,7 @@ namespace WaitingSystem.Cryptography
                     {
                         using (var streamReader = new StreamReader(cryptoStream))
                         {
-                            result = streamReader.ReadToEnd();
+                            result = streamReader.ReadToEnd().TrimEnd('\0');
                         }
                     }
                 }
