@@ -5,13 +5,13 @@ namespace WaitingEXE.Tests
 {
     public class SessionTests
     {
-        private static Session.SessionAccount Auth001(string code, string password = "secret")
+        private static Session.SessionAccount AuthWaitingEXE(string code, string password = "secret")
         {
             return Session.SessionAuth.Auth(Db.Ip, "agent_admincenter", "admin", password, true, code, "1");
         }
 
         [Fact]
-        public void LoginPart001()
+        public void LoginWaitingEXE()
         {
             Session.SessionAccount account = Db.Login("L1");
             Assert.Equal(AccountState.Available, account.State);
@@ -22,25 +22,25 @@ namespace WaitingEXE.Tests
             Assert.True(account.Sms);
             Assert.Equal(SessionTelecomType.KT, account.Telecom.Type);
 
-            Assert.Equal(AccountState.NotConnected, Auth001("L1", "wrong").State);
+            Assert.Equal(AccountState.NotConnected, AuthWaitingEXE("L1", "wrong").State);
             using (new ConfigFolder())
             {
                 Food_Client.ConfigHelper.WriteValue("SERVER", "Pwd", "wrong");
-                Assert.Equal(AccountState.NotConnected, Auth001("L1").State);
+                Assert.Equal(AccountState.NotConnected, AuthWaitingEXE("L1").State);
             }
         }
 
         [Fact]
-        public void LoginPart001DisabledOrExpired()
+        public void LoginWaitingEXEDisabledOrExpired()
         {
             Db.Store("L2", accountEnable: false);
-            Assert.Equal(AccountState.Disabled, Auth001("L2").State);
+            Assert.Equal(AccountState.Disabled, AuthWaitingEXE("L2").State);
             Db.Store("L3", expired: "2020-01-01");
-            Assert.Equal(AccountState.Expired, Auth001("L3").State);
+            Assert.Equal(AccountState.Expired, AuthWaitingEXE("L3").State);
         }
 
         [Fact]
-        public void LoginPart002()
+        public void LoginWaitingSystem()
         {
             Db.Store("M1");
             SessionAccount account = SessionAuth.Auth(Db.Ip, "agent_admincenter", "admin", "secret", "M1", "1");

@@ -69,19 +69,19 @@ namespace WaitingEXE.Tests
             Assert.True(data.HasChanged());
         }
 
-        // 002 파트의 연결: 작업 Thread에서 읽어 그리드에 바인딩한 뒤 수정 내용 반영
+        // WaitingSystem 파트의 연결: 작업 Thread에서 읽어 그리드에 바인딩한 뒤 수정 내용 반영
         [Fact]
-        public void Part002LoadIntoGridAndUpdate()
+        public void WaitingSystemLoadIntoGridAndUpdate()
         {
             Db.Store("D2");
-            WaitingSystem.SQLData.MySqlSessionConnection connection002 =
+            WaitingSystem.SQLData.MySqlSessionConnection waitingSystemConnection =
                 new WaitingSystem.SQLData.MySqlSessionConnection(WaitingSystem.Session.SessionAuth.Auth(Db.Ip, "agent_admincenter", "admin", "secret", "D2", "1"));
             using (Form form = new Form())
             {
                 DataGridView grid = new DataGridView();
                 form.Controls.Add(grid);
                 form.Show();
-                Task<IMySqlDataTableExecute> load = connection002.AsyncSqlDataTableExecute("SELECT * FROM waiting");
+                Task<IMySqlDataTableExecute> load = waitingSystemConnection.AsyncSqlDataTableExecute("SELECT * FROM waiting");
                 load.ContinueWith(task => WaitingSystem.SQLData.CrossThreadWorkHelper<DataGridView>.CrossThreadWorker(grid, task.Result.BindingSource, (control, bindingSource) =>
                 {
                     control.DataSource = bindingSource;
@@ -94,8 +94,8 @@ namespace WaitingEXE.Tests
                 Assert.Equal("01098765432", grid.Rows[1].Cells["waitphonenumber"].Value);
 
                 grid.Rows[1].Cells["waitnumber"].Value = "9";
-                connection002.Open();
-                MySqlTransaction transaction = connection002.BeginTransaction();
+                waitingSystemConnection.Open();
+                MySqlTransaction transaction = waitingSystemConnection.BeginTransaction();
                 Assert.Equal(1, load.Result.Update(transaction));
                 transaction.Commit();
                 Assert.Equal("9", Db.Exec("SELECT waitnumber FROM store_D2.waiting WHERE waitingindex = 2"));
