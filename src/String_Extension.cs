@@ -25,74 +25,74 @@ public static class String_Extension {
         if (sString.Length != 10) {
             return false;
         }
-        int c = 0;
-        string e = "137137135";
-        for (int m = 0; m < e.Length; m++) {
-            c += (int)char.GetNumericValue(sString[m]) * (int)char.GetNumericValue(e[m]);
+        int sum = 0;
+        string weights = "137137135";
+        for (int i = 0; i < weights.Length; i++) {
+            sum += (int)char.GetNumericValue(sString[i]) * (int)char.GetNumericValue(weights[i]);
         }
-        c += (int)char.GetNumericValue(sString[8]) * 5 / 10;
-        c %= 10;
-        if (c != 0) {
-            c = 10 - c;
+        sum += (int)char.GetNumericValue(sString[8]) * 5 / 10;
+        sum %= 10;
+        if (sum != 0) {
+            sum = 10 - sum;
         }
-        return c == (int)char.GetNumericValue(sString[9]);
+        return sum == (int)char.GetNumericValue(sString[9]);
     }
     public static bool isVerifyIdentifier(this string sString) {
-        string c = Left(sString, 6);
-        string e = Right(sString, 7);
-        if (c != "" && e != "" && c.Length == 6 && e.Length == 7) {
-            int m = 0;
-            for (int r = 0; r <= 5; r++) {
-                m += System.Convert.ToInt32(Mid(c, r + 1, 1)) * (r + 2);
+        string birth = Left(sString, 6);
+        string serial = Right(sString, 7);
+        if (birth != "" && serial != "" && birth.Length == 6 && serial.Length == 7) {
+            int sum = 0;
+            for (int i = 0; i <= 5; i++) {
+                sum += System.Convert.ToInt32(Mid(birth, i + 1, 1)) * (i + 2);
             }
-            m = m + System.Convert.ToInt32(Mid(e, 1, 1)) * 8 + System.Convert.ToInt32(Mid(e, 2, 1)) * 9;
-            for (int s = 2; s <= 5; s++) {
-                m += System.Convert.ToInt32(Mid(e, s + 1, 1)) * s;
+            sum = sum + System.Convert.ToInt32(Mid(serial, 1, 1)) * 8 + System.Convert.ToInt32(Mid(serial, 2, 1)) * 9;
+            for (int i = 2; i <= 5; i++) {
+                sum += System.Convert.ToInt32(Mid(serial, i + 1, 1)) * i;
             }
-            m %= 11;
-            m = 11 - m;
-            m %= 10;
-            return m == System.Convert.ToInt32(Right(e, 1));
+            sum %= 11;
+            sum = 11 - sum;
+            sum %= 10;
+            return sum == System.Convert.ToInt32(Right(serial, 1));
         }
         return false;
     }
     public static string AddHyphen(this string sString) {
-        string c = string.Empty;
-        string e = string.Empty;
-        string m = string.Empty;
-        string r = string.Empty;
+        string first = string.Empty;
+        string second = string.Empty;
+        string third = string.Empty;
+        string result = string.Empty;
         if (sString.Length == 8) {
-            c = sString.Substring(0, 4);
-            e = sString.Substring(4, 4);
-            r = c + "-" + e;
+            first = sString.Substring(0, 4);
+            second = sString.Substring(4, 4);
+            result = first + "-" + second;
         } else if (sString.Length == 9) {
-            c = sString.Substring(0, 2);
-            e = sString.Substring(2, 3);
-            m = sString.Substring(5, 4);
-            r = c + "-" + e + "-" + m;
+            first = sString.Substring(0, 2);
+            second = sString.Substring(2, 3);
+            third = sString.Substring(5, 4);
+            result = first + "-" + second + "-" + third;
         } else if (sString.Length == 10) {
             if (sString.Substring(0, 2) == "01") {
-                c = sString.Substring(0, 3);
-                e = sString.Substring(3, 3);
-                m = sString.Substring(6, 4);
-                r = c + "-" + e + "-" + m;
+                first = sString.Substring(0, 3);
+                second = sString.Substring(3, 3);
+                third = sString.Substring(6, 4);
+                result = first + "-" + second + "-" + third;
             } else if (sString.Substring(0, 2) == "02") {
-                c = sString.Substring(0, 2);
-                e = sString.Substring(2, 4);
-                m = sString.Substring(6, 4);
-                r = c + "-" + e + "-" + m;
+                first = sString.Substring(0, 2);
+                second = sString.Substring(2, 4);
+                third = sString.Substring(6, 4);
+                result = first + "-" + second + "-" + third;
             } else {
-                c = sString.Substring(0, 3);
-                e = sString.Substring(3, 3);
-                m = sString.Substring(6, 4);
-                r = c + "-" + e + "-" + m;
+                first = sString.Substring(0, 3);
+                second = sString.Substring(3, 3);
+                third = sString.Substring(6, 4);
+                result = first + "-" + second + "-" + third;
             }
         } else if (sString.Length == 11) {
-            c = sString.Substring(0, 3);
-            e = sString.Substring(3, 4);
-            m = sString.Substring(7, 4);
-            r = c + "-" + e + "-" + m;
+            first = sString.Substring(0, 3);
+            second = sString.Substring(3, 4);
+            third = sString.Substring(7, 4);
+            result = first + "-" + second + "-" + third;
         }
-        return r;
+        return result;
     }
 }
