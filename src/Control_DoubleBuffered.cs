@@ -3,6 +3,6 @@ public static class Control_DoubleBuffered {
         if (System.Windows.Forms.SystemInformation.TerminalServerSession) {
             return;
         }
-        typeof(System.Windows.Forms.Control).GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue((object)c, (object)setting, (object[])null);
+        typeof(System.Windows.Forms.Control).GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, setting, null);
     }
 }

@@ -1,5 +1,5 @@
 public static class DataGridView_DoubleBuffered {
     public static void DoubleBuffered(this System.Windows.Forms.DataGridView dgv, bool setting) {
-        dgv.GetType().GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue((object)dgv, (object)setting, (object[])null);
+        dgv.GetType().GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(dgv, setting, null);
     }
 }

@@ -26,7 +26,7 @@ internal class RESTfulUtilities
                 string[] result_res_msgs = bodys[1].Split(':');
                 result_res_codes[1].Replace("\"", "");
                 result_res_msgs[1].Replace("\"", "").Replace("}", "");
-                return (result = httpWebResponse.StatusCode);
+                return result;
             }
         }
         catch (WebException ex)
@@ -34,15 +34,15 @@ internal class RESTfulUtilities
             Console.WriteLine(ex.Message);
             if (ex.Response != null)
             {
-                using (HttpWebResponse httpWebResponse2 = (HttpWebResponse)ex.Response)
+                using (HttpWebResponse errorResponse = (HttpWebResponse)ex.Response)
                 {
-                    result = httpWebResponse2.StatusCode;
+                    result = errorResponse.StatusCode;
                 }
             }
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
-            Console.WriteLine(ex2.Message);
+            Console.WriteLine(ex.Message);
         }
         return result;
     }
