@@ -137,7 +137,6 @@ namespace WaitingEXE.Session
             code = string.Empty;
             index = string.Empty;
             level = -1;
-            sms = false;
             state = AccountState.NotConnected;
             ftp_ip = string.Empty;
             ftp_user = string.Empty;
@@ -148,7 +147,7 @@ namespace WaitingEXE.Session
             k_passwd = string.Empty;
             k_token = string.Empty;
             k_tokenexpdate = string.Empty;
-            k_senderkey = string. Empty;
+            k_senderkey = string.Empty;
         }
     }
 

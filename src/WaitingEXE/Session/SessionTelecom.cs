@@ -54,7 +54,7 @@ namespace WaitingEXE.Session
         public static string? _waitnumber;
         public static string? _waitingtoken;
         public static string? _waitingindex;
-        public static string? _rescoderetrun;
+        public static string? _rescodereturn;
 
         #region
         public string? WaitPhoneNumber
@@ -82,8 +82,8 @@ namespace WaitingEXE.Session
 
         public string? ResCodereturn
         {
-            get { return _rescoderetrun; }
-            set { _rescoderetrun = value; }
+            get { return _rescodereturn; }
+            set { _rescodereturn = value; }
         }
         #endregion
     }
